@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker base class for beneficial durable effects.
+/// </summary>
+public class Buff : DurableEffect
+{
+	
+}

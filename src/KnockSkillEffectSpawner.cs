@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool for knock projectiles.
+/// </summary>
+public class KnockSkillEffectSpawner : EzPool<KnockSkillEffect, KnockSkillEffectSpawner> {
+
+}
