@@ -72,7 +72,7 @@ public class Actor : AITarget
     public int score;
     public int kills;
 
-    protected GameManager.Skin[] skins = new GameManager.Skin[3];   // actor skin
+    protected GameManager.Skin[] skins = new GameManager.Skin[4];   // actor skin
     public float dashSpeed;
     public bool inverting;
     public bool sneaking;
@@ -113,11 +113,11 @@ public class Actor : AITarget
     protected Actor foe; // 死于谁之手
     protected Quaternion originRolesRotation;
 
-    protected SkillCast[] skillCasts = new SkillCast[3];
+    protected SkillCast[] skillCasts = new SkillCast[4];
 
-    protected SkinnedMeshRenderer[] renderers = new SkinnedMeshRenderer[1];
-    protected Renderer[][] subRenderers = new Renderer[1][];
-    protected Material[] normalMaterials = new Material[1];
+    protected SkinnedMeshRenderer[] renderers = new SkinnedMeshRenderer[4];
+    protected Renderer[][] subRenderers = new Renderer[4][];
+    protected Material[] normalMaterials = new Material[4];
     protected Shader normalShader;
     protected Shader transparentShader;
 
@@ -296,6 +296,8 @@ public class Actor : AITarget
         for (int i = 0; i < renderers.Length; ++i)
         {
             skins[i] = SetupSkin(i);
+            skillCasts[i] = (SkillCast)gameObject.AddComponent(skins[i].skill.castType);
+            skillCasts[i].data = skins[i].skill.data;
             Transform role;
             if (i < roles.childCount)
             {

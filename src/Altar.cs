@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Heals an actor of the same type on contact, then takes chargeTime seconds to recharge.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Ez;
 
 public class CoinListItem : ScrollListItem
 {
@@ -26,8 +24,19 @@ public class CoinListItem : ScrollListItem
 		}
 	}
 
+	/// <summary>
+	/// Asks the store for this item's coin pack; only a paid purchase credits the coins, which fly
+	/// in as flyCoinCounts[index] coins, the first carrying the remainder.
+	/// </summary>
 	void OnPurchase ()
 	{
-		
+		Store.Purchase (index, paid => {
+			if (paid) {
+				var coins = GameManager.instance.coinPacks [index];
+				var perCoin = coins / flyCoinCounts [index];
+				GameManager.instance.GainCoins (coins, "Purchase");
+				FlyingCoins.GetInstance ().FlyCoins (flyCoinCounts [index], perCoin, coins - perCoin * (flyCoinCounts [index] - 1));
+			}
+		});
 	}
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
-using Ez;
 
 public class CoinSpawner : EzPool<Coin, CoinSpawner>
 {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using DG.Tweening;
-using Ez;
 
 public class FlyingCoins : EzPool<FlyingCoin, FlyingCoins>
 {

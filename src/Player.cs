@@ -1,6 +1,15 @@
 using UnityEngine;
 
 public class Player : Actor {
+	/// <summary>
+	/// The hand types that Actor.type holds.
+	/// </summary>
+	static class Type {
+		public const int Rock = 0;
+		public const int Scissors = 1;
+		public const int Paper = 2;
+	}
+
 	private PlayerMove playerMove;
 	private PlayerCast playerCast;
 

@@ -30,6 +30,8 @@ public class PlayerCast : MonoBehaviour {
 			player.ThrowStone(target);
 		} else if (CrossPlatformInputManager.GetButtonDown("Prop1") || Input.GetKeyDown(KeyCode.Z)) {
 			player.UseProp(target);
+		} else if (CrossPlatformInputManager.GetButtonDown("Skill") || Input.GetKeyDown(KeyCode.X)) {
+			player.CastSkill(target);
 		}
 	}
 
