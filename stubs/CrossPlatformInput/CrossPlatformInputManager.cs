@@ -6,7 +6,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 {
 	public static class CrossPlatformInputManager
 	{
-		static readonly Dictionary<string, int> buttonFrames = new Dictionary<string, int>();
+		internal static readonly Dictionary<string, int> buttonFrames = new Dictionary<string, int>();
 
 		public static float GetAxis(string name)
 		{

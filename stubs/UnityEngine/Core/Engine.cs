@@ -38,6 +38,9 @@ namespace UnityEngine
             roots.Clear(); prefabRoots.Clear(); prefabs.Clear(); behaviours.Clear(); created.Clear();
             coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); axes.Clear(); keys.Clear(); nextKeys.Clear();
             Physics.colliders.Clear(); Physics.bodies.Clear(); Physics.contacts.Clear(); Resources.cache.Clear();
+            Social.Clear(); Networking.Match.NetworkMatch.Clear();
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.buttonFrames.Clear();
+            Store.paying = false;
             Array.Clear(layers);
             PlayerPrefs.DeleteAll();
             log.Clear();
