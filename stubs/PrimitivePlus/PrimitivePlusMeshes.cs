@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PrimitivePlus
 {
-	public enum PrimitivePlusType { Cube, Sphere, Heart, Cone, Cylinder }
+	public enum PrimitivePlusType { Cube, Sphere, Heart, Cone }
 
 	public static class PrimitivePlusMeshes
 	{

@@ -1,9 +1,9 @@
-// Stand-in for the TweenShake component: shakes position, rotation or scale by random offsets that die down over "time" after "delay", looping per loopType.
+// Stand-in for the TweenShake component: shakes rotation by random offsets that die down over "time" after "delay", looping per loopType.
 using UnityEngine;
 
 public class TweenShake : iTween
 {
-	public enum ShakeType { Position, Rotation, Scale }
+	public enum ShakeType { Rotation }
 
 	public float time = 1;
 	public float delay;
@@ -15,7 +15,6 @@ public class TweenShake : iTween
 
 	float elapsed;
 	bool started;
-	Vector3 startVector;
 	Quaternion startRotation;
 
 	void Update()
@@ -24,7 +23,6 @@ public class TweenShake : iTween
 		if (elapsed < delay) return;
 		if (!started) {
 			started = true;
-			startVector = shakeType == ShakeType.Scale ? transform.localScale : localSpace ? transform.localPosition : transform.position;
 			startRotation = localSpace ? transform.localRotation : transform.rotation;
 		}
 		float p = time <= 0 ? 1 : (elapsed - delay) / time;
@@ -33,10 +31,6 @@ public class TweenShake : iTween
 			return;
 		}
 		if (resetOnComplete) Apply(Vector3.zero);
-		if (loopType == LoopType.none) {
-			enabled = false;
-			Destroy(this);
-		}
 		elapsed = 0;
 	}
 
@@ -47,11 +41,7 @@ public class TweenShake : iTween
 
 	void Apply(Vector3 offset)
 	{
-		if (shakeType == ShakeType.Scale) transform.localScale = startVector + offset;
-		else if (shakeType == ShakeType.Position) {
-			if (localSpace) transform.localPosition = startVector + offset;
-			else transform.position = startVector + offset;
-		} else if (localSpace) transform.localRotation = startRotation * Quaternion.Euler(offset.x, offset.y, offset.z);
+		if (localSpace) transform.localRotation = startRotation * Quaternion.Euler(offset.x, offset.y, offset.z);
 		else transform.rotation = Quaternion.Euler(offset.x, offset.y, offset.z) * startRotation;
 	}
 }

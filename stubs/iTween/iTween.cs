@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInSine, easeOutSine, easeInOutSine, easeOutCubic, easeOutQuart, easeOutExpo, easeOutCirc, easeOutBack, easeInBack, easeInOutElastic, spring }
-	public enum LoopType { none, loop, pingPong }
+	public enum EaseType { linear, easeInSine, easeOutSine, easeOutCubic, easeOutQuart, easeOutExpo, easeOutCirc, easeOutBack, easeInBack, easeInOutElastic }
+	public enum LoopType { loop }
 
 	Hashtable args;
 	Func<Action<float>> begin;
@@ -185,7 +185,6 @@ public class iTween : MonoBehaviour
 		switch (type) {
 			case EaseType.easeInSine: return 1 - (float)Math.Cos(p * pi / 2);
 			case EaseType.easeOutSine: return (float)Math.Sin(p * pi / 2);
-			case EaseType.easeInOutSine: return (1 - (float)Math.Cos(p * pi)) / 2;
 			case EaseType.easeOutCubic: return 1 + q * q * q;
 			case EaseType.easeOutQuart: return 1 - q * q * q * q;
 			case EaseType.easeOutExpo: return 1 - (float)Math.Pow(2, -10 * p);
@@ -195,7 +194,6 @@ public class iTween : MonoBehaviour
 			case EaseType.easeInOutElastic:
 				float w = (float)Math.Sin((20 * p - 11.125f) * 2 * pi / 4.5f);
 				return p < 0.5f ? -(float)Math.Pow(2, 20 * p - 10) * w / 2 : (float)Math.Pow(2, 10 - 20 * p) * w / 2 + 1;
-			case EaseType.spring: return ((float)Math.Sin(p * pi * (0.2f + 2.5f * p * p * p)) * (float)Math.Pow(1 - p, 2.2f) + p) * (1 + 1.2f * (1 - p));
 			default: return p;
 		}
 	}

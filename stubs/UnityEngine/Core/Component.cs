@@ -11,21 +11,16 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.tr;
         public override string name { get => go?.name; set { if (go is not null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag { set => go.tag = value; }
 
         // Called once the component sits on its GameObject.
         internal virtual void Attach() { }
 
-        public Component GetComponent(Type type) => go.Get(type);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string tag) => go.CompareTag(tag);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -68,40 +63,30 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = this, root = routine, done = false };
+            var c = new Coroutine { owner = this, done = false };
             c.stack.Push(routine);
             Engine.coroutines.Add(c);
             c.Step();
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine is not null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this) && c.root == routine) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true; }
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add(new Engine.Call { b = this, name = methodName, at = Engine.now + time, frame = Engine.frame });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.b, this));
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.b, this) && i.name == methodName);
-        public bool IsInvoking() => Engine.invokes.Exists(i => ReferenceEquals(i.b, this));
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.b, this) && i.name == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     // A bare (internal) new Coroutine() counts as finished.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;

@@ -223,7 +223,6 @@ namespace UnityEngine
         public static float time => (float)Engine.now;
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : 1f / 60;
         public static float fixedDeltaTime => 0.02f;
-        public static float unscaledDeltaTime => 1f / 60;
         public static int frameCount => Engine.frame;
     }
 }

@@ -84,7 +84,6 @@ namespace UnityEngine
         }
 
         internal Component Get(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
-        public Component GetComponent(Type type) => Get(type);
         public T GetComponent<T>() => (T)(object)Get(typeof(T));
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 
@@ -126,10 +125,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-
-        public bool CompareTag(string tag) => this.tag == tag;
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {

@@ -25,7 +25,6 @@ namespace UnityEngine
         static bool Dead(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object exists) => !Dead(exists);
 
         public static void Destroy(Object obj, float t = 0)
         {

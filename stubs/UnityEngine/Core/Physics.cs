@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public Vector3 velocity { get => v; set { v = value; if (value.sqrMagnitude > 0) sleeping = false; } }
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public Quaternion rotation { set => transform.rotation = value; }
 
         internal override void Attach() => Physics.bodies.Add(this);
 
@@ -38,7 +38,6 @@ namespace UnityEngine
 
         public void Sleep() { v = angularVelocity = Vector3.zero; sleeping = true; }
         public bool IsSleeping() => sleeping;
-        public void WakeUp() => sleeping = false;
 
         internal void Integrate(float dt)
         {
@@ -56,7 +55,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         internal bool on = true;
-        public bool enabled { get => on; set => on = value; }
+        public bool enabled { set => on = value; }
         public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
@@ -110,11 +109,9 @@ namespace UnityEngine
 
     public class Collision
     {
-        internal Collision(Collider other, Rigidbody body) { collider = other; rigidbody = body; }
+        internal Collision(Collider other) { collider = other; }
         public Collider collider { get; }
-        public Rigidbody rigidbody { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -208,7 +205,7 @@ namespace UnityEngine
             contacts = touching;
             foreach (var (me, other, message, trigger) in messages)
             {
-                object arg = trigger ? other.c : new Collision(other.c, other.rb);
+                object arg = trigger ? other.c : new Collision(other.c);
                 me.c.go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
                 if (me.rb is not null && !ReferenceEquals(me.rb.go, me.c.go)) me.rb.go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             }
@@ -253,11 +250,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        int mask;
-        public int value { get => mask; set => mask = value; }
-        public static implicit operator int(LayerMask m) => m.mask;
-        public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
-
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -266,6 +258,5 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(Engine.layers, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Engine.layers[layer] ?? "" : "";
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal List<Transform> Siblings => p is not null ? p.kids : go.isPrefab ? Engine.prefabRoots : Engine.roots;
 
-        public Transform parent { get => p; set => SetParent(value); }
+        public Transform parent { get => p; }
         public Transform root { get { var t = this; while (t.p is not null) t = t.p; return t; } }
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
@@ -23,7 +23,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -40,7 +39,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p is null ? ls : Vector3.Scale(p.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 position)
@@ -59,7 +57,6 @@ namespace UnityEngine
             new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle);
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
         public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
 
         public void LookAt(Transform target) => LookAt(target.position);
@@ -93,7 +90,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {

@@ -13,8 +13,6 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public int[] triangles = new int[0];
-        public Vector3[] vertices = new Vector3[0];
-        public Bounds bounds;
     }
 
     public class Shader : Object
@@ -40,7 +38,6 @@ namespace UnityEngine
         public Shader shader;
         internal Renderer owner;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        Material() : this(Shader.Find("Standard")) { }
         public Material(Shader shader) { this.shader = shader; name = ""; }
         public Material(Material source)
         {

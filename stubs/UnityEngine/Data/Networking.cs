@@ -4,7 +4,7 @@ using UnityEngine.Networking.Match;
 
 namespace UnityEngine.Networking
 {
-    public enum NetworkID : ulong { Invalid = ulong.MaxValue }
+    public enum NetworkID : ulong { }
 
     public class NetworkClient { }
 
@@ -16,7 +16,6 @@ namespace UnityEngine.Networking
         public uint matchSize = 4;
         public string networkAddress = "localhost";
         public int networkPort = 7777;
-        public NetworkClient client;
 
         void Awake() { singleton = this; }
 
@@ -27,14 +26,13 @@ namespace UnityEngine.Networking
         }
         public NetworkClient StartClient()
         {
-            client = new NetworkClient();
+            var client = new NetworkClient();
             OnStartClient(client);
             return client;
         }
         public void StopClient()
         {
             OnStopClient();
-            client = null;
         }
         public virtual void OnStartClient(NetworkClient client) { }
         public virtual void OnStopClient() { }
@@ -48,8 +46,6 @@ namespace UnityEngine.Networking.Match
 {
     public class MatchInfo
     {
-        public NetworkID networkId { get; private set; }
-        internal MatchInfo(NetworkID id) { networkId = id; }
     }
 
     public class MatchInfoSnapshot
@@ -73,7 +69,7 @@ namespace UnityEngine.Networking.Match
         {
             var m = new MatchInfoSnapshot { networkId = (NetworkID)nextId++, name = matchName, currentSize = 1, maxSize = (int)matchSize };
             matches.Add(m);
-            callback?.Invoke(true, "", new MatchInfo(m.networkId));
+            callback?.Invoke(true, "", new MatchInfo());
             return null;
         }
 
@@ -91,7 +87,7 @@ namespace UnityEngine.Networking.Match
         {
             var m = matches.Find(x => x.networkId == netId);
             if (m == null || m.currentSize >= m.maxSize) callback?.Invoke(false, m == null ? "Match not found" : "Match full", null);
-            else { m.currentSize++; callback?.Invoke(true, "", new MatchInfo(netId)); }
+            else { m.currentSize++; callback?.Invoke(true, "", new MatchInfo()); }
             return null;
         }
     }

@@ -8,8 +8,6 @@ namespace UnityEngine
         bool playing;
         float duration = 5, sizeX = 1, sizeY = 1, sizeZ = 1;
         bool size3D;
-        MinMaxGradient startColor = new MinMaxGradient(Color.white);
-        MinMaxCurve startRotationY;
 
         public bool isPlaying => playing;
         public MainModule main => new MainModule(this);
@@ -27,11 +25,11 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
-            public MinMaxCurve startRotationY { get => ps.startRotationY; set => ps.startRotationY = value; }
+            public float duration { get => ps.duration; }
+            public MinMaxGradient startColor { set { } }
+            public MinMaxCurve startRotationY { set { } }
             public bool startSize3D { get => ps.size3D; set => ps.size3D = value; }
-            public float startSizeMultiplier { get => ps.sizeX; set => ps.sizeX = value; }
+            public float startSizeMultiplier { set => ps.sizeX = value; }
             public float startSizeXMultiplier { get => ps.sizeX; set => ps.sizeX = value; }
             public float startSizeYMultiplier { get => ps.sizeY; set => ps.sizeY = value; }
             public float startSizeZMultiplier { get => ps.sizeZ; set => ps.sizeZ = value; }
@@ -40,17 +38,13 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxGradient
         {
-            public Color color;
-            public MinMaxGradient(Color color) { this.color = color; }
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public MinMaxGradient(Color color) { }
         }
 
         [Serializable]
         public struct MinMaxCurve
         {
-            public float constant;
-            public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+            public MinMaxCurve(float constant) { }
         }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; }
         }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
         public void GetPropertyBlock(MaterialPropertyBlock dest)
         {
             dest.floats.Clear();
@@ -42,6 +41,5 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 }

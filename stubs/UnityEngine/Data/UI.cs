@@ -12,16 +12,13 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
+        public bool interactable = true;
     }
 
     [System.Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int left, top, bottom;
     }
 }
 
@@ -32,12 +29,12 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         Material m;
-        public Material material { get => m ??= new Material(Shader.Find("UI/Default")); set => m = value; }
+        public Material material { get => m ??= new Material(Shader.Find("UI/Default")); }
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple }
         public Sprite sprite;
         public Type type;
         float fill = 1;
@@ -69,7 +66,6 @@ namespace UnityEngine.UI
     public class ContentSizeFitter : MonoBehaviour
     {
         public void SetLayoutHorizontal() { }
-        public void SetLayoutVertical() { }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
