@@ -89,7 +89,7 @@ namespace UnityEngine
             {
                 bool script = t.Assembly != typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                         && (!script || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(d, CopyValue(f.GetValue(s), remap));
             }
