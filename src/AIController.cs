@@ -58,13 +58,6 @@ public class AIController : MonoBehaviour
 
         trackTimeLimit = UnityEngine.Random.Range(minTrackTimeLimit, maxTrackTimeLimit);
 
-        // Scan period scales with (4 - grade): grade 1 waits 3s between successful scans and 1.5s
-        // between retries, grade 3 waits 1s and 0.5s. Grade 4 or above gives zero or negative
-        // waits.
-        int levelGrad = 4 - ai.grade;
-        waitForScan = new WaitForSeconds(levelGrad * scanInterval);
-        waitForRescan = new WaitForSeconds(levelGrad * scanInterval * 0.5f);
-
         borderLayerMask = LayerMask.GetMask("Border");
         actorLayerMask = LayerMask.GetMask("Actor");
         propLayerMask = LayerMask.GetMask("Prop");
@@ -73,6 +66,12 @@ public class AIController : MonoBehaviour
 
     void Start()
     {
+        // Scan period scales with (4 - grade): grade 1 waits 3s between successful scans and 1.5s
+        // between retries, grade 3 waits 1s and 0.5s. Grade 4 or above gives zero or negative
+        // waits. Read here, not in Awake, since the spawner sets the grade after instantiating.
+        int levelGrad = 4 - ai.grade;
+        waitForScan = new WaitForSeconds(levelGrad * scanInterval);
+        waitForRescan = new WaitForSeconds(levelGrad * scanInterval * 0.5f);
         StartCoroutine(ScanLoop());
     }
 

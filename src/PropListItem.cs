@@ -90,6 +90,7 @@ public class PropListItem : ScrollListItem {
 				levelMaxButton.gameObject.SetActive(true);
 			} else {
 				upgradeCost.text = prop.upgradeDatum.cost.ToString();
+				upgradeText.text = prop.upgradeDesc;
 				// The cost text changed width, so its fitter and the canvases are refreshed before
 				// the buttons are shown again.
 				upgradeCostSizeFitter.SetLayoutHorizontal();

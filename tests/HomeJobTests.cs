@@ -88,6 +88,7 @@ public class HomeJobTests
 		Assert.Equal(1, PlayerPrefs.GetInt("PropLevelHealing"));
 		Assert.Equal("level 2", Text(item + "Preview/Level/Text"));
 		Assert.Equal("500", Text(item + "Desc/Buttons/Upgrade/Bg/Cost"));
+		Assert.Equal("Next level: Heals 20% of full health a second for 4 s.", Text(item + "Desc/Upgrade"));
 		Assert.True(GameObject.Find("Effect").GetComponent<ParticleSystem>().isPlaying);
 		Assert.True(At(item + "Preview/Level/Text").transform.localScale.x > 1.1f);
 		Cmd("wait 1");
