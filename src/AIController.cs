@@ -54,11 +54,11 @@ public class AIController : MonoBehaviour
     {
         ai = GetComponent<AI>();
 
+        borderLayerMask = LayerMask.GetMask("Border");
         RandomizePatrolPosition();
 
         trackTimeLimit = UnityEngine.Random.Range(minTrackTimeLimit, maxTrackTimeLimit);
 
-        borderLayerMask = LayerMask.GetMask("Border");
         actorLayerMask = LayerMask.GetMask("Actor");
         propLayerMask = LayerMask.GetMask("Prop");
         scanLayerMask = actorLayerMask | propLayerMask;

@@ -7,8 +7,8 @@ public class BigExpBallSpawner : EzPool<BigExpBall, BigExpBallSpawner>
 	public float levelExpMultiple = 10;
 
 	/// <summary>
-	/// Scale and exp grow with level, e.g. level 5 gives scale 2.5 and exp 25. lifeTime is not used
-	/// here.
+	/// Scale and exp grow with level, e.g. level 5 gives scale 2.5 and exp 25. After lifeTime the
+	/// ball blinks, then recycles itself.
 	/// </summary>
 	public new BigExpBall Create(Vector3 position, int level, float lifeTime, Vector3 impulse) {
 		var scale = levelScaleBase + level * levelScaleDelta;
@@ -16,6 +16,7 @@ public class BigExpBallSpawner : EzPool<BigExpBall, BigExpBallSpawner>
 		ball.transform.position = position;
 		ball.transform.localScale = Vector3.one * scale;
 		ball.exp = scale * levelExpMultiple;
+		ball.Invoke("Blink", lifeTime);
 
 		var rigidbody = ball.GetComponent<Rigidbody> ();
 		// Resets the velocity left over from the pooled ball's previous use before applying the

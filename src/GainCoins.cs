@@ -19,7 +19,6 @@ public class GainCoins : MonoBehaviour
 	public float endScale = 0.8f;
 
 	private Transform baseCoin;
-	private int coinCount;
 	private Vector3 targetScale;
 
 	public static GainCoins GetInstance()
@@ -46,7 +45,7 @@ public class GainCoins : MonoBehaviour
 	System.Collections.Generic.IEnumerator<float> SpawnLoop(int count)
 	{
 		// The first coin appears after one interval: 10 coins at 0.05 s take 0.5 s to spawn.
-		for(coinCount = 0; coinCount < count; coinCount++)
+		for(int coinCount = 0; coinCount < count; coinCount++)
 		{
 			yield return EzTiming.WaitForSeconds(spawnInterval);
 

@@ -14,6 +14,8 @@ public class HealthBallSpawner : EzPool<HealthBall, HealthBallSpawner> {
 		ball.transform.position = position;
 		ball.transform.localScale = Vector3.one * scale;
 		ball.health = scale * levelHealthMultiple;
+		// After lifeTime the ball blinks, then recycles itself.
+		ball.Invoke("Blink", lifeTime);
 
 		var rigidbody = ball.GetComponent<Rigidbody>();
 		// Clears the velocity left over from the ball's previous use so only this impulse moves

@@ -13,6 +13,10 @@ public class KillsText : MonoBehaviour {
 	}
 	
 	void Update () {
-		text.text = string.Format(Localization.GetText("KillsText"), GameController.GetInstance().player.kills);
+		// The spawner sets the player in its Start, which may come after this one.
+		var player = GameController.GetInstance().player;
+		if (player != null) {
+			text.text = string.Format(Localization.GetText("KillsText"), player.kills);
+		}
 	}
 }

@@ -7,14 +7,17 @@ using UnityEngine;
 public class ParticleSizeUpdate : MonoBehaviour {
 	private ParticleSystem ps;
 	private ParticleSystem.MainModule main;
+	[SerializeField]
 	private Vector3 originMultiplier;
 
 	void Start () {
 		ps = GetComponent<ParticleSystem>();
 		main = ps.main;
-		// The base multipliers are captured once, so they must be read before any scaling is
-		// applied.
-		originMultiplier = new Vector3(main.startSizeXMultiplier, main.startSizeYMultiplier, main.startSizeZMultiplier);
+		// The base multipliers are captured once, before any scaling is applied, and kept with the
+		// object, so a reload or a copy does not take the scaled ones as its base.
+		if (originMultiplier == Vector3.zero) {
+			originMultiplier = new Vector3(main.startSizeXMultiplier, main.startSizeYMultiplier, main.startSizeZMultiplier);
+		}
 	}
 	
 	void Update () {

@@ -38,7 +38,11 @@ public class PlayerCast : MonoBehaviour {
 	private IEnumerator ScanLoop()
 	{
 		while (true) {
-			Scan();
+			// Disabling this component (the player dying) does not stop the loop, so it skips the
+			// scan until re-enabled.
+			if (enabled) {
+				Scan();
+			}
 			yield return waitForScan;
 		}
 	}

@@ -15,7 +15,10 @@ public class SkinList : ScrollList {
 
 	private void OnEnable()
 	{
-		// Jumps straight to the selected skin each time the list is shown.
-		ScrollTo(GameManager.instance.GetPlayerSkin(type).index, 0);
+		// Jumps straight to the selected skin each time the list is shown; the first time, before
+		// the base Start has found the ScrollRect, Start jumps to selectIndex instead.
+		if (scrollRect != null) {
+			ScrollTo(GameManager.instance.GetPlayerSkin(type).index, 0);
+		}
 	}
 }

@@ -91,7 +91,10 @@ public class UnetManager : NetworkManager
 
 		if (this.onStopClient != null)
 		{
-			this.onStopClient();
+			// Runs once: a later stop through another path does not run it again.
+			Action onStopClient = this.onStopClient;
+			this.onStopClient = null;
+			onStopClient();
 		}
 	}
 	#endregion
@@ -130,7 +133,7 @@ public class UnetManager : NetworkManager
 	/// </summary>
 	private void OnMatchListForAutoJoinGame(bool success, string extendedInfo, List<MatchInfoSnapshot> matchList)
 	{
-		Debug.Log("OnMatchList: success=" + success + ", matchList.Count=" + matchList.Count);
+		Debug.Log("OnMatchList: success=" + success + ", matchList.Count=" + (matchList != null ? matchList.Count : 0));
 
 		// Forwards to the base so its own match-list handling still runs.
 		this.OnMatchList(success, extendedInfo, matchList);
@@ -140,8 +143,8 @@ public class UnetManager : NetworkManager
 		if (success && matchList.Count > 0)
 		{
 			this.matchName = matchList[0].name;
-			// matchName and matchSize are taken from the match being joined.
-			this.matchSize = (uint)matchList[0].currentSize;
+			// matchName and matchSize (its capacity) are taken from the match being joined.
+			this.matchSize = (uint)matchList[0].maxSize;
 
 			this.matchMaker.JoinMatch
             (

@@ -115,6 +115,19 @@ public class GameJobTests
 		Cmd("wait 0.15");
 		Assert.False(a.transform.Find("LockMarker").gameObject.activeSelf);
 		Assert.True(b.transform.Find("LockMarker").gameObject.activeSelf);
+
+		// A dead player locks nothing; revived, it locks again.
+		for (var i = 0; i < 10; i++) b.Attack(P);
+		Cmd("wait 2.9");
+		Near(b, 0, 20);
+		Near(a, 3, 0);
+		Cmd("wait 0.15");
+		Assert.False(a.transform.Find("LockMarker").gameObject.activeSelf);
+		Cmd("send GameController Revive");
+		Cmd("wait 1.1");
+		Near(a, 3, 0);
+		Cmd("wait 0.15");
+		Assert.True(a.transform.Find("LockMarker").gameObject.activeSelf);
 	}
 
 	[Fact]

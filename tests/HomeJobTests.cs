@@ -122,6 +122,17 @@ public class HomeJobTests
 		Assert.Equal(0.875f, item.localScale.x, 2);
 		Cmd("send " + list + " EndDrag", "wait 1");
 		Assert.Equal(snapped.x, content.anchoredPosition.x, 1);
+
+		// A list whose template child stands at the player's skin index, shown for the first time.
+		var view = new GameObject("View", typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+		view.horizontal = true;
+		var own = new GameObject("Content", typeof(RectTransform), typeof(HorizontalLayoutGroup)).transform;
+		own.SetParent(view.transform, false);
+		new GameObject("Skin", typeof(RectTransform), typeof(CanvasGroup), typeof(ScrollListItem)).transform.SetParent(own, false);
+		own.gameObject.AddComponent<SkinList>();
+		Cmd("wait 0.1");
+		Assert.DoesNotContain(Engine.log, line => line.StartsWith("Exception"));
+		Assert.Equal(GameManager.instance.allSkins[0].skins.Length, own.childCount);
 	}
 
 	[Fact]

@@ -45,6 +45,9 @@ public class RuleTests
 		first.StopClient(() => calls.Add("stop"));
 		first.RestartClient();
 		Assert.Equal(new[] { "start", "stop", "start" }, calls);
+		// The restart's stop callback ran once: a later stop does not start the client again.
+		((UnityEngine.Networking.NetworkManager)first).StopClient();
+		Assert.Equal(3, calls.Count);
 		var results = new List<bool>();
 		first.matchName = "arena";
 		first.StartCoroutine(first.CreateOrJoinGame(created => results.Add(created)));
@@ -53,6 +56,7 @@ public class RuleTests
 		Engine.Step();
 		Assert.Equal(new[] { true, false }, results);
 		Assert.Equal("arena", second.matchName);
+		Assert.Equal(first.matchSize, second.matchSize);
 	}
 
 	[Fact]
@@ -112,6 +116,10 @@ public class RuleTests
 		Assert.Equal((3f, 4f), (block.GetFloat("_RepeatX"), block.GetFloat("_RepeatY")));
 		Assert.Equal(20, blur.GetComponent<Image>().material.GetFloat("Size"));
 		Assert.Equal((2f, 6f, 4f), (main.startSizeXMultiplier, main.startSizeYMultiplier, main.startSizeZMultiplier));
+		// A copy made after scaling keeps the unscaled base.
+		var copy = Object.Instantiate(particles).main;
+		Engine.Step();
+		Assert.Equal((2f, 6f, 4f), (copy.startSizeXMultiplier, copy.startSizeYMultiplier, copy.startSizeZMultiplier));
 		Assert.InRange(bar.sizeDelta.x, 1, 99);
 		blur.size = 5;
 		Engine.Run(3);
