@@ -48,9 +48,9 @@ public class Actor : AITarget
     static readonly Comparer comparer = new Comparer();
 
     /// <summary>
-    /// Sorts in place by score, not by kills, using the descending comparer above.
+    /// Sorts in place by score, using the descending comparer above.
     /// </summary>
-    public static void SortByKills(Actor[] actors)
+    public static void SortByScore(Actor[] actors)
     {
         Array.Sort(actors, comparer);
     }

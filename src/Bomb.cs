@@ -53,18 +53,18 @@ public class Bomb : MonoBehaviour {
 		var mask = 1 << GameManager.instance.actorLayer | GameManager.instance.roleLayerMask;
 		var cols = Physics.OverlapSphere(transform.position, explodeRadius, mask);
 		foreach (var col in cols) {
-			var role = col.GetComponent<Actor>();
-			role.KnockBack(transform.position, explodePower, explodeRadius * 2, "Stand");
-			Vector3 dis = transform.position - role.transform.position;
+			var actor = col.GetComponent<Actor>();
+			actor.KnockBack(transform.position, explodePower, explodeRadius * 2, "Stand");
+			Vector3 dis = transform.position - actor.transform.position;
 			// Damage falls off linearly with distance, e.g. radius 5, damage 100, distance 2 gives
 			// 60.
-			role.Hurt(explodeDamage * (explodeRadius - dis.magnitude) / explodeRadius, host);
-			if (role.health <= 0) {
-				role.Die();
+			actor.Hurt(explodeDamage * (explodeRadius - dis.magnitude) / explodeRadius, host);
+			if (actor.health <= 0) {
+				actor.Die();
 				// The host can be caught in its own blast but is never credited with killing
 				// itself.
-				if (host != role) {
-					host.OnKill(role, true);
+				if (host != actor) {
+					host.OnKill(actor, true);
 				}
 			}
 		}

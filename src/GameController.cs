@@ -68,9 +68,9 @@ public class GameController : Singleton<GameController> {
 	}
 
 	public RectTransform CreateEffectStates(){
-		var burn = GameObject.Instantiate(GameManager.instance.effectStatesPrefab);
-		burn.transform.SetParent(effectStatesParent, false);
-		return burn.GetComponent<RectTransform>();
+		var effectStates = GameObject.Instantiate(GameManager.instance.effectStatesPrefab);
+		effectStates.transform.SetParent(effectStatesParent, false);
+		return effectStates.GetComponent<RectTransform>();
 	}
 
 	public RectTransform CreateHealthBar(){

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
-/// Ranks all actors by kills every half second, growing the row list as needed and tinting rows by
+/// Ranks all actors by score every half second, growing the row list as needed and tinting rows by
 /// rank.
 /// </summary>
 public class Leaderboard : MonoBehaviour {
@@ -49,7 +49,7 @@ public class Leaderboard : MonoBehaviour {
 				clone.transform.Find("Rank/Text").gameObject.SetActive(true);
 			}
 
-			Actor.SortByKills(actors);
+			Actor.SortByScore(actors);
 
 			for(var i = 0; i < transform.childCount; i++){
 				var child = transform.GetChild(i);

@@ -256,7 +256,7 @@ public class RuleTests
 		var ai = Actors().OfType<AI>().First();
 		var sorted = new Actor[] { player, ai };
 		(player.score, ai.score) = (5, 30);
-		Actor.SortByKills(sorted);
+		Actor.SortByScore(sorted);
 		Assert.Equal(new Actor[] { ai, player }, sorted);
 		var first = GameObject.Find("Canvas/Leaderboard").transform.GetChild(0);
 		bool Crowned(int i) => GameObject.Find("Canvas/Nicknames").transform.GetChild(i).Find("Crown").gameObject.activeSelf;
