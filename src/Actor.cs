@@ -416,9 +416,9 @@ public class Actor : AITarget
         if (healthBarUI != null)
         {
             Vector3 orgUIPosition = uiPosition;
-            levelMarkUI.position = Vector3.Lerp(levelMarkUI.position, orgUIPosition.OffsetXY(-55 * levelMarkUI.lossyScale.x, uiFollowSpeed * levelMarkUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
+            levelMarkUI.position = Vector3.Lerp(levelMarkUI.position, orgUIPosition.OffsetXY(-55 * levelMarkUI.lossyScale.x, 20 * levelMarkUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
             expBarUI.position = levelMarkUI.position;
-            healthBarUI.position = Vector3.Lerp(healthBarUI.position, orgUIPosition.OffsetXY(uiFollowSpeed * healthBarUI.lossyScale.x, 10 * healthBarUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
+            healthBarUI.position = Vector3.Lerp(healthBarUI.position, orgUIPosition.OffsetXY(20 * healthBarUI.lossyScale.x, 10 * healthBarUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
             nicknameUI.position = Vector3.Lerp(nicknameUI.position, orgUIPosition.OffsetXY(-30 * nicknameUI.lossyScale.x, 25 * nicknameUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
             effectStatesUI.position = Vector3.Lerp(effectStatesUI.position, orgUIPosition.OffsetY(70 * effectStatesUI.lossyScale.y), uiFollowSpeed * Time.deltaTime);
             nicknameText.color = color;
@@ -628,7 +628,7 @@ public class Actor : AITarget
     }
 
     /// <summary>
-    /// The callback name is invoked by reflection after 0.5 s. It must be a method on this class,
+    /// The callback name is invoked by reflection after knockBackDelay. It must be a method on this class,
     /// such as "Stand" or "Die".
     /// </summary>
     public void KnockBack(Vector3 position, float force, float radius, string callback)
@@ -651,7 +651,7 @@ public class Actor : AITarget
         body.angularVelocity = Vector3.zero;
         body.AddExplosionForce(force, position, radius);
         roleAnimator.SetBool("Run", false);
-        Invoke(callback, 0.5f);
+        Invoke(callback, knockBackDelay);
     }
 
     // 碰撞时被击飞
@@ -702,7 +702,7 @@ public class Actor : AITarget
         roleAnimator.SetBool("HandsUp", false);
         roleAnimator.SetBool("Throw", false);
         roleAnimator.SetTrigger("Dead");
-        Invoke("Dying", 0.5f);
+        Invoke("Dying", dieDelay);
     }
 
     // 死亡状态，Role下沉

@@ -62,7 +62,7 @@ public class Altar : MonoBehaviour
 			var actor = collision.gameObject.GetComponent<Actor> ();
 			if (actor != null && actor.type == type) {
 				// Lower levels heal more, e.g. level 1 gets 20 + 8 * 3 = 44 and level 9 gets 20.
-				actor.Heal (healHealthBase + (9 - actor.level) * levelHealthScale);
+				actor.Heal (healHealthBase + (Actor.maxLevel - actor.level) * levelHealthScale);
 				if (actor is Player) {
 					actor.PlaySound ("get_health_ball");
 				}

@@ -58,7 +58,7 @@ public class Food : MonoBehaviour {
 			}else{
 				// Chases at three times the target's speed, with a floor of 5, so a target at
 				// speed 2 is chased at 15 units per second.
-				var speed = Mathf.Max(target.speed, 5f) * 3;
+				var speed = Mathf.Max(target.speed, Actor.moveSpeed) * 3;
 				body.velocity = (target.transform.position - transform.position).NewY(0).normalized * speed;
 			}
 		}

@@ -24,7 +24,7 @@ public class KnockSkillEffect : MonoBehaviour {
 			if (target.dying || target.dead) {
 				Recycle();
 			} else {
-				var speed = Mathf.Max(target.speed, 5) * 3;
+				var speed = Mathf.Max(target.speed, Actor.moveSpeed) * 3;
 				// Moves flat toward the target, with y dropped, at three times its speed, at least
 				// 15.
 				body.velocity = (target.transform.position - transform.position).NewY(0).normalized * speed;

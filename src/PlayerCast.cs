@@ -49,13 +49,13 @@ public class PlayerCast : MonoBehaviour {
 
 	private void OnDrawGizmosSelected()
 	{
-		Gizmos.DrawWireSphere(transform.position, 7);
+		Gizmos.DrawWireSphere(transform.position, Actor.attackRange);
 	}
 
 	private void Scan()
 	{
-		// The 7 unit radius matches the gizmo sphere drawn when selected.
-		var target = transform.FindNearestNonAlloc<Actor>(7, scanActors, GameManager.instance.roleLayerMask);
+		// The radius matches the gizmo sphere drawn when selected.
+		var target = transform.FindNearestNonAlloc<Actor>(Actor.attackRange, scanActors, GameManager.instance.roleLayerMask);
 		Lock(target);
 	}
 

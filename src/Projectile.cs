@@ -35,7 +35,7 @@ public class Projectile : MonoBehaviour {
 			} else {
 				// Chases at three times the target's speed, never below 15, e.g. a target at speed
 				// 4 gives 15 and one at 6 gives 18.
-				var speed = Mathf.Max(target.speed, 5) * 3;
+				var speed = Mathf.Max(target.speed, Actor.moveSpeed) * 3;
 				if (body != null) {
 					body.velocity = (target.transform.position - transform.position).normalized * speed;
 				}
