@@ -49,7 +49,6 @@ public class AIMove : MonoBehaviour
             Debug.DrawLine(transform.position, targetPosition, Color.red);
             seeker.StartPath(transform.position, targetPosition);
         }
-        return;
     }
 
     void OnPathComplete(Path p)

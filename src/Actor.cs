@@ -919,7 +919,7 @@ public class Actor : AITarget
     {
         if (propType != null)
         {
-            if (propType.IsSubclassOf(typeof(Buff)) == true)
+            if (propType.IsSubclassOf(typeof(Buff)))
             {
                 AddEffect(propType).host = this;
                 propType = null;

@@ -21,9 +21,8 @@ public class Effect : MonoBehaviour
     public GameManager.LevelDatum datum
     {
         get {
-            var type = GetType();
             // Looks up this effect's data by its concrete type, at the host's level for that type.
-            return GameManager.instance.props[GetType()].levelData[host.GetPropLevel(type)];
+            return GameManager.instance.props[GetType()].levelData[host.GetPropLevel(GetType())];
         }
     }
 

@@ -42,7 +42,6 @@ public class ExpBar : MonoBehaviour
 					targetExp = maxExp;
 				}
 			}
-		} else {
 		}
 
 		primaryBar.fillAmount = progress;

@@ -57,7 +57,7 @@ public class ScrollList : MonoBehaviour
 				ScrollListItem item = i < childCount ? this.transform.GetChild(i).GetComponent<ScrollListItem>() : GameObject.Instantiate(this.item.gameObject).GetComponent<ScrollListItem>();
 				if (i >= childCount)
 				{
-					item.transform.SetParent(transform.transform, false);
+					item.transform.SetParent(transform, false);
 				}
 
 				item.Init(i);
@@ -70,7 +70,7 @@ public class ScrollList : MonoBehaviour
 				ScrollListItem item = i < childCount ? this.transform.GetChild(i).GetComponent<ScrollListItem>() : GameObject.Instantiate(this.item.gameObject).GetComponent<ScrollListItem>();
 				if (i >= childCount)
 				{
-					item.transform.SetParent(transform.transform, false);
+					item.transform.SetParent(transform, false);
 				}
 
 				item.Init(i);
