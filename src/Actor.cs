@@ -628,8 +628,8 @@ public class Actor : AITarget
     }
 
     /// <summary>
-    /// The callback name is invoked by reflection after knockBackDelay. It must be a method on this class,
-    /// such as "Stand" or "Die".
+    /// The callback name is invoked by reflection after knockBackDelay. It must be a method on this
+    /// class, such as "Stand" or "Die".
     /// </summary>
     public void KnockBack(Vector3 position, float force, float radius, string callback)
     {
